@@ -1,0 +1,49 @@
+using UnityEngine;
+
+[AddComponentMenu ("Camera-Control/Mouse Look")]
+public class MouseLookBod2 : MonoBehaviour {
+
+		public enum RotationAxes { MouseXAndY = 0, MouseX = 1, MouseY = 2 }
+		public RotationAxes axes = RotationAxes.MouseXAndY;
+		private float rotationY = 0F;
+	
+		public float sensitivityX = 15F;
+		public float sensitivityY = 15F;
+		
+		public float minimumX = -360F; 
+		public float maximumX = 360F;
+			
+		public float minimumY = -60F;
+		public float maximumY = 60F;
+	
+		void Update ()
+		{
+				if (axes == RotationAxes.MouseXAndY)
+				{
+							float rotationX = transform.localEulerAngles.y + Input.GetAxis("Mouse X") * sensitivityX;
+							
+							rotationY += Input.GetAxis("Mouse Y") * sensitivityY;
+							rotationY = Mathf.Clamp (rotationY, minimumY, maximumY);
+							
+							transform.localEulerAngles = new Vector3(-rotationY, rotationX, 0);
+				}
+				else if (axes == RotationAxes.MouseX)
+				{
+						transform.Rotate(0, 0, Input.GetAxis("Mouse Y") * sensitivityY);
+				}
+				else
+				{
+						rotationY += -Input.GetAxis("Mouse Y") * sensitivityY;
+						rotationY = Mathf.Clamp (rotationY, minimumY, maximumY);
+						
+						transform.localEulerAngles = new Vector3(0, transform.localEulerAngles.y, -rotationY);
+				}
+		}
+		
+		void Start ()
+		{
+				// Make the rigid body not change rotation
+			   	if (rigidbody)
+					rigidbody.freezeRotation = true;
+		}
+}

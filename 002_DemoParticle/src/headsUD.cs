@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class headsUD : MonoBehaviour {
+		void Update() {
+		}
+		void OnGUI(){
+		}
+}

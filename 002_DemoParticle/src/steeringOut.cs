@@ -1,0 +1,7 @@
+using UnityEngine;
+
+struct steeringOut
+{
+    public Vector2 velocity;
+    public Quaternion rotation;
+};
