@@ -1,0 +1,7 @@
+// Kinds of entity that GameManager.instantiateEntity makes.
+public enum Type
+{
+    Plant,
+    Herbivore,
+    Carnivore
+}
