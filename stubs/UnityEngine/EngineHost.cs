@@ -144,7 +144,8 @@ namespace UnityEngine
         static void DestroyNow(Object o)
         {
             GameObject go = o as GameObject;
-            if (go == null)
+            if (o.destroyed) return;
+            if (ReferenceEquals(go, null))
             {
                 Component c = (Component)o;
                 if (!(c is Transform) && c.gameObject != null) { c.destroyed = true; c.gameObject.components.Remove(c); }
