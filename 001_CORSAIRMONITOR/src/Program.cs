@@ -49,7 +49,6 @@ namespace CORSAIR_MONITOR
             {
                 if (Core.runLoop)
                 {
-                    sw.Restart();
                     sw.Start();
                     // main while loop
                     
@@ -57,13 +56,13 @@ namespace CORSAIR_MONITOR
                     if (frameCounter > 0.075)
                     {
                         frameCounter = 0;
+                        sw.Restart();
                         Core.mainUpdate(deltaTime);
                     }
 
-                    sw.Stop();
                     // Stored in seconds, so it is compared against 0.075 seconds above.
                     deltaTime = sw.Elapsed.TotalMilliseconds / 1000.0;
-                    frameCounter += deltaTime;
+                    frameCounter = deltaTime;
                 }
 
             } while (Core.isRunning);
