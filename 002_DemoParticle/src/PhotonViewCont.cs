@@ -22,8 +22,8 @@ public class PhotonViewCont : Photon.MonoBehaviour {
 						
 				if(photonView.isMine)
 				{
-						GetComponent<MouseLook>().enabled = true;
-						GetComponent<RigidCharacterController>().enabled = true;
+						GetComponent<MouseLookBody>().enabled = true;
+						GetComponent<MoveByKeys>().enabled = true;
 						GetComponent<animationContoller>().enabled = true;
 						GetComponent<animationContoller>().isControllable = true;
 						Rifle.GetComponent<Rifle1>().isControllable = true;
@@ -34,13 +34,13 @@ public class PhotonViewCont : Photon.MonoBehaviour {
 						GetComponent<CharacterController>().enabled = true;
 						GetComponent<Animation>().enabled = true;
 						
-						playCamera.GetComponent<MouseLook>().enabled = true;
+						playCamera.GetComponent<MouseLookBody>().enabled = true;
 						playCamera.GetComponent<AudioListener>().enabled = true;
 						playCamera.GetComponent<Camera>().enabled = true;
 						
 						head.GetComponent<MouseLookBody>().enabled = true;
-						leftArm.GetComponent<BodyLook>().enabled = true;
-						rightArm.GetComponent<BodyLook>().enabled = true;
+						leftArm.GetComponent<MouseLookBod2>().enabled = true;
+						rightArm.GetComponent<MouseLookBod2>().enabled = true;
 						RifleClip.GetComponent<clipController>().enabled = true;
 						Crosshair.GetComponent<GUITexture>().enabled = true;
 						Crosshair.GetComponent<crosshairExpansion>().enabled = true;

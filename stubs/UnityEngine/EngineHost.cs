@@ -79,6 +79,7 @@ namespace UnityEngine
             clicks.Clear();
             clicked.Clear();
             overlapping.Clear();
+            Reset3D();
             Time.deltaTime = Time.time = 0;
             Time.frameCount = 0;
             Input.Reset();
