@@ -51,7 +51,8 @@ namespace UnityEngine
 
     public static partial class EngineHost
     {
-        static readonly HashSet<Tuple<Collider2D, Collider2D>> overlapping = new HashSet<Tuple<Collider2D, Collider2D>>();
+        // Overlapping pairs in the order they were found, so that runs repeat.
+        static readonly List<Tuple<Collider2D, Collider2D>> overlapping = new List<Tuple<Collider2D, Collider2D>>();
 
         internal static List<Collider2D> Colliders2D()
         {
@@ -66,18 +67,20 @@ namespace UnityEngine
             List<Collider2D> cols = Colliders2D();
             var centers = cols.ConvertAll(c => c.center);
             var extents = cols.ConvertAll(c => c.extent);
-            var now = new HashSet<Tuple<Collider2D, Collider2D>>();
+            var now = new List<Tuple<Collider2D, Collider2D>>();
             for (int i = 0; i < cols.Count; i++)
                 for (int j = i + 1; j < cols.Count; j++)
                     if (Math.Abs(centers[i].x - centers[j].x) < (extents[i].x + extents[j].x) / 2 &&
                         Math.Abs(centers[i].y - centers[j].y) < (extents[i].y + extents[j].y) / 2)
                         now.Add(Tuple.Create(cols[i], cols[j]));
+            var before = new HashSet<Tuple<Collider2D, Collider2D>>(overlapping);
+            var after = new HashSet<Tuple<Collider2D, Collider2D>>(now);
             foreach (var p in now)
-                if (!overlapping.Contains(p)) Touch(p, "OnTriggerEnter2D");
+                if (!before.Contains(p)) Touch(p, "OnTriggerEnter2D");
             foreach (var p in overlapping)
-                if (!now.Contains(p) && p.Item1 && p.Item2) Touch(p, "OnTriggerExit2D");
+                if (!after.Contains(p)) Touch(p, "OnTriggerExit2D");
             overlapping.Clear();
-            overlapping.UnionWith(now);
+            overlapping.AddRange(now);
         }
 
         static void Touch(Tuple<Collider2D, Collider2D> p, string message)
