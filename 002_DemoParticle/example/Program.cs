@@ -16,6 +16,7 @@ public static class Program
         switch (scene)
         {
             case "ecosystem": EcosystemScene.Build(); beforeFrame = EcosystemScene.FollowWithMouse; break;
+            case "shooter": ShooterScene.Build(); beforeFrame = ShooterScene.Play; break;
             default:
                 Console.Error.WriteLine("usage: DemoParticleExample ecosystem|shooter [seconds]");
                 return 1;
