@@ -27,8 +27,6 @@ public class PhotonStream
     }
 
     public bool isWriting { get { return write; } }
-    public bool isReading { get { return !write; } }
-    public int Count { get { return data.Count; } }
 
     public void SendNext(object obj) { if (write) data.Add(obj); else Debug.LogError("SendNext on a reading stream"); }
     public object ReceiveNext()
@@ -41,11 +39,10 @@ public class PhotonStream
 
 public class PhotonMessageInfo
 {
-    public readonly int senderId;
     public readonly double timestamp;
     public readonly PhotonView photonView;
 
-    public PhotonMessageInfo(int senderId, double timestamp, PhotonView view) { this.senderId = senderId; this.timestamp = timestamp; photonView = view; }
+    public PhotonMessageInfo(double timestamp, PhotonView view) { this.timestamp = timestamp; photonView = view; }
 }
 
 public static class Extensions

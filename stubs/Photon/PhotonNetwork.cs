@@ -61,7 +61,7 @@ public class PhotonHandler : MonoBehaviour
         if (peer.room == null || (sinceSend += Time.deltaTime) < 1f / PhotonNetwork.sendRateOnSerialize) return;
         sinceSend = 0;
         foreach (PhotonView v in FindObjectsOfType(typeof(PhotonView)))
-            if (v.isMine) v.SerializeView(new PhotonStream(true, null), new PhotonMessageInfo(peer.actorNr, peer.ServerTimeInMilliSeconds / 1000.0, v));
+            if (v.isMine) v.SerializeView(new PhotonStream(true, null), new PhotonMessageInfo(peer.ServerTimeInMilliSeconds / 1000.0, v));
     }
 }
 

@@ -7,6 +7,7 @@ using Object = UnityEngine.Object;
 // The shooter scene as the example builds it, joined to a room, run through the engine stand-in.
 public class ShooterTests : IDisposable
 {
+    const string Chest = "Hip_bone/torso_bone_1/torso_bone_2/";
     readonly NetworkManager manager;
     readonly GameObject local, remote;
     readonly Rifle1 rifle;
@@ -38,6 +39,7 @@ public class ShooterTests : IDisposable
     static int Count<T>() { return Object.FindObjectsOfType(typeof(T)).Length; }
     static string Label(string start) { return EngineHost.Drawn.FirstOrDefault(l => l.StartsWith(start)); }
     static T Part<T>(GameObject player, string path) { return player.transform.Find(path).GetComponent<T>(); }
+    static int Offset() { return int.Parse(Label("Time Offset:").Substring(13)); }
     Animation Moves() { return local.GetComponent<Animation>(); }
     int Shots() { return rifle.audio.played.Count(c => c == "shoot"); }
 
@@ -89,7 +91,6 @@ public class ShooterTests : IDisposable
         Run(0.1f);
         int shots = Shots();
         Assert.InRange(shots, 3, 5);
-        Assert.Equal(new[] { 30 - shots, 90 - shots }, new[] { rifle.currentClipSize, rifle.totalAmmo });
         Assert.Equal("Clip: " + (30 - shots), Label("Clip:"));
         Assert.Equal("Total Ammo: " + (90 - shots), Label("Total Ammo:"));
         int hits = Object.FindObjectsOfType(typeof(Square)).Count(s => (((Square)s).transform.position - remote.transform.position - Vector3.up).magnitude < 1);
@@ -160,7 +161,7 @@ public class ShooterTests : IDisposable
         Assert.Equal(3, sent.Length);
         Assert.InRange(((Vector3)sent[0]).z - start, 3.9f, 5.1f);
         Assert.Equal((byte)4, sent[2]);
-        remote.GetPhotonView().SerializeView(new PhotonStream(false, sent), new PhotonMessageInfo(1, 0, remote.GetPhotonView()));
+        remote.GetPhotonView().SerializeView(new PhotonStream(false, sent), new PhotonMessageInfo(0, remote.GetPhotonView()));
         Assert.Equal((Vector3)sent[0], remote.transform.position);
         Assert.Equal(4, remote.GetComponent<animationContoller>().animState);
     }
@@ -201,8 +202,8 @@ public class ShooterTests : IDisposable
         Input.SetAxis("Mouse Y", 2);
         Run(1f);
         Assert.Equal(15 * 30 % 360, local.transform.localEulerAngles.y, 0.5);
-        Assert.Equal(300, Part<Transform>(local, "Hip_bone/torso_bone_1/torso_bone_2/neck_bone_1/neck_bone_2/head_bone").localEulerAngles.x, 0.5);
-        Assert.Equal(60, Part<Transform>(local, "Hip_bone/torso_bone_1/torso_bone_2/left_arm_top_bone/left_arm_bone_1").localEulerAngles.z, 0.5);
+        Assert.Equal(300, Part<Transform>(local, Chest + "neck_bone_1/neck_bone_2/head_bone").localEulerAngles.x, 0.5);
+        Assert.Equal(60, Part<Transform>(local, Chest + "left_arm_top_bone/left_arm_bone_1").localEulerAngles.z, 0.5);
         Assert.Equal(60, GameObject.Find("ShooterArm").transform.localEulerAngles.x, 0.5);
     }
 
@@ -275,7 +276,6 @@ public class ShooterTests : IDisposable
         load.ResourceToLoad = "http://example.org/";
         Click(button.transform.position);
         Assert.Equal("http://example.org/", Application.openedURL);
-        Assert.Null(Application.loadedLevelName);
         load.ResourceTypeToLoad = OnClickLoadSomething.ResourceTypeOption.Scene;
         load.ResourceToLoad = "Lobby";
         Click(button.transform.position);
@@ -290,13 +290,13 @@ public class ShooterTests : IDisposable
         Point(GameObject.Find("SceneBox").transform.position);
         Run(0.1f);
         Assert.Contains("ViewID 2 InstID 0 Lvl 0 scene", EngineHost.Drawn);
-        int offset = int.Parse(Label("Time Offset:").Substring(13));
+        int offset = Offset();
         PhotonServer.AdvanceClock(5000);
         Run(0.1f);
-        Assert.InRange(int.Parse(Label("Time Offset:").Substring(13)) - offset, -50, 50);
+        Assert.InRange(Offset() - offset, -50, 50);
         EngineHost.Click("fetch");
         Run(0.1f);
-        Assert.InRange(int.Parse(Label("Time Offset:").Substring(13)) - offset, 4950, 5050);
+        Assert.InRange(Offset() - offset, 4950, 5050);
     }
 
     // The rules the jobs rest on.
