@@ -96,7 +96,7 @@ namespace UnityEngine
         {
             bool received = false;
             foreach (Component c in components.ToArray())
-                received |= value != null && EngineHost.Send(c, methodName, value) || EngineHost.Send(c, methodName) || value == null && EngineHost.Send(c, methodName, value);
+                received |= value != null && EngineHost.Send(c, methodName, value) || EngineHost.Send(c, methodName);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
