@@ -106,7 +106,7 @@ public class Carnivore : Entity
         }
         if (currentTile.carDesirability == 0)
         {
-            return currentTile.Neighbors[Random.Range(0, 3)];
+            return currentTile.Neighbors[Random.Range(0, 4)];
         }
         else
         {

@@ -92,7 +92,7 @@ public class animationContoller : MonoBehaviour {
 						animation["walkForward"].speed = 3;
 						animation.CrossFade("walkForward");
 						animation["walkSide"].speed = 6;
-						animation.CrossFade("walkSide");
+						animation.Blend("walkSide");
 				}
 				if(animState == 4)
 				{

@@ -163,7 +163,7 @@ public class mapTile : MonoBehaviour
                 firstDesire = 0;
             }
         }
-        if (herbivoreCount > 3)
+        if (herbivoreCount >= 3)
         {
             secondDesire = 1;
         }

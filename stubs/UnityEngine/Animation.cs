@@ -1,5 +1,5 @@
 // Stands in for the game engine's legacy Animation component: named states over clips, each with
-// speed, layer and enabled; Play and CrossFade, recorded for the host in 'played'.
+// speed, layer and enabled; Play, CrossFade and Blend, recorded for the host in 'played'.
 using System;
 using System.Collections.Generic;
 
@@ -28,7 +28,7 @@ namespace UnityEngine
         public List<AnimationClip> clips = new List<AnimationClip>();
         // Each copy of a component keeps states of its own, made from its clips when first needed.
         [NonSerialized] List<AnimationState> states;
-        // "Play name" or "CrossFade name", each call that changed what plays.
+        // "Play name", "CrossFade name" or "Blend name", each call that changed what plays.
         public readonly List<string> played = new List<string>();
 
         public void AddClip(AnimationClip clip, string newName) { clip.name = newName; clips.Add(clip); states = null; }
@@ -65,6 +65,16 @@ namespace UnityEngine
             if (!s.enabled) { s.enabled = true; s.time = 0; }
             s.fade = 1 / fadeLength;
             Record("CrossFade " + animation);
+        }
+
+        // Fades this state in over 0.3 seconds and leaves the others of its layer playing.
+        public void Blend(string animation)
+        {
+            AnimationState s = this[animation];
+            if (s == null) return;
+            if (!s.enabled) { s.enabled = true; s.time = 0; }
+            s.fade = 1 / 0.3f;
+            Record("Blend " + animation);
         }
 
         void Record(string entry) { if (played.Count == 0 || played[played.Count - 1] != entry) played.Add(entry); }

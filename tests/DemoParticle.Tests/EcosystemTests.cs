@@ -138,7 +138,7 @@ public class EcosystemTests : System.IDisposable
     [InlineData(0, 1, 0, 0f, 0.9f)]
     [InlineData(3, 2, 0, 0.3f, 0.6f)]
     [InlineData(12, 5, 0, 0.75f, 1f)]
-    [InlineData(2, 3, 1, 0f, 0f)]
+    [InlineData(2, 3, 1, 0f, 1f)]
     [InlineData(0, 4, 3, 0f, 0.1f)]
     public void DesirabilityFollowsTheCounts(int plants, int herbivores, int carnivores, float herb, float car)
     {

@@ -349,12 +349,12 @@ public class ShooterTests : IDisposable
     }
 
     [Theory]
-    [InlineData(1, 1, 1, 2, "Jump")]
-    [InlineData(0, 0, 0, 6, "Default")]
-    [InlineData(0, -1, 1, 3, "walkSide")]
-    [InlineData(0, 1, 0, 4, "walkForward")]
-    [InlineData(0, 0, -1, 5, "walkSide")]
-    public void AnimationStateFollowsInputOnTheGround(float jump, float vertical, float horizontal, int state, string clip)
+    [InlineData(1, 1, 1, 2, "CrossFade Jump")]
+    [InlineData(0, 0, 0, 6, "CrossFade Default")]
+    [InlineData(0, -1, 1, 3, "Blend walkSide")]
+    [InlineData(0, 1, 0, 4, "CrossFade walkForward")]
+    [InlineData(0, 0, -1, 5, "CrossFade walkSide")]
+    public void AnimationStateFollowsInputOnTheGround(float jump, float vertical, float horizontal, int state, string call)
     {
         Input.SetAxis("Jump", jump);
         Input.SetAxis("Vertical", vertical);
@@ -362,7 +362,7 @@ public class ShooterTests : IDisposable
         Input.SetKey(KeyCode.W, jump != 0 || vertical != 0 || horizontal != 0);
         Run(0.2f);
         Assert.Equal(state, local.GetComponent<animationContoller>().animState);
-        Assert.Equal("CrossFade " + clip, Moves().played.Last());
+        Assert.Equal(call, Moves().played.Last());
     }
 
     [Theory]
