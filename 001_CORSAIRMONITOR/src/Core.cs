@@ -29,6 +29,7 @@ namespace CORSAIR_MONITOR
         public class GPUObject
         {
             public string name;
+            public IHardware hardware;
             public bool isNvidia;
 
             public float coreUsage;
@@ -63,11 +64,11 @@ namespace CORSAIR_MONITOR
             {
                 if(hardware.HardwareType == HardwareType.GpuAti)
                 {
-                    gpus.Add(new GPUObject(hardware.Name, false));
+                    gpus.Add(new GPUObject(hardware.Name, false) { hardware = hardware });
                 }
                 if (hardware.HardwareType == HardwareType.GpuNvidia)
                 {
-                    gpus.Add(new GPUObject(hardware.Name, true));
+                    gpus.Add(new GPUObject(hardware.Name, true) { hardware = hardware });
                 }
             }
         }
@@ -147,7 +148,7 @@ namespace CORSAIR_MONITOR
                         count += 1;
                     }
                 }
-                cpuUsage = thisTotal / count;
+                cpuUsage = count > 0 ? thisTotal / count : 0;
             }
             else
             {
@@ -164,7 +165,7 @@ namespace CORSAIR_MONITOR
                     countTotal += 1;
                 }
             }
-            cpuTemp = thisCoreTotal / countTotal;
+            cpuTemp = countTotal > 0 ? thisCoreTotal / countTotal : 0;
         }
 
         /// <summary>
@@ -202,7 +203,7 @@ namespace CORSAIR_MONITOR
             int index = 0;
             for (int i = 0; i < gpus.Count; i++)
             {
-                if (gpus[i].name == hardware.Name)
+                if (gpus[i].hardware == hardware)
                 {
                     index = i;
                     break;
@@ -227,7 +228,7 @@ namespace CORSAIR_MONITOR
             int index = 0;
             for (int i = 0; i < gpus.Count; i++)
             {
-                if(gpus[i].name == hardware.Name)
+                if(gpus[i].hardware == hardware)
                 {
                     index = i;
                     break;

@@ -211,5 +211,15 @@ namespace CorsairMonitor.Tests
             Assert.Equal(45f, Core.cpuTemp);
             Assert.Equal(ramUsage, Core.ramUsage);
         }
+
+        [Fact]
+        public void CpuWithoutCoreSensorsReadsZeroNotNaN()
+        {
+            Write("sensors.txt", Cpu + "Package | Temperature | 60", Cpu + "Core #1 | Load | 30");
+            Core.mainStart();
+            Core.mainUpdate(0.075);
+            Assert.Equal(0f, Core.cpuUsage);
+            Assert.Equal(0f, Core.cpuTemp);
+        }
     }
 }
