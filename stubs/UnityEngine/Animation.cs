@@ -62,19 +62,21 @@ namespace UnityEngine
             AnimationState s = this[animation];
             if (s == null) return;
             foreach (AnimationState o in States) if (o.layer == s.layer && o != s && o.enabled) o.fade = -1 / fadeLength;
-            if (!s.enabled) { s.enabled = true; s.time = 0; }
-            s.fade = 1 / fadeLength;
-            Record("CrossFade " + animation);
+            FadeIn(s, fadeLength, "CrossFade ");
         }
 
         // Fades this state in over 0.3 seconds and leaves the others of its layer playing.
         public void Blend(string animation)
         {
             AnimationState s = this[animation];
-            if (s == null) return;
+            if (s != null) FadeIn(s, 0.3f, "Blend ");
+        }
+
+        void FadeIn(AnimationState s, float fadeLength, string call)
+        {
             if (!s.enabled) { s.enabled = true; s.time = 0; }
-            s.fade = 1 / 0.3f;
-            Record("Blend " + animation);
+            s.fade = 1 / fadeLength;
+            Record(call + s.name);
         }
 
         void Record(string entry) { if (played.Count == 0 || played[played.Count - 1] != entry) played.Add(entry); }

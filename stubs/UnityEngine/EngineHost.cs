@@ -22,8 +22,6 @@ namespace UnityEngine
         // Exceptions thrown by scripts; the engine logs them and goes on.
         public static readonly List<Exception> Exceptions = new List<Exception>();
 
-        static partial void StepPhysics3D(float deltaTime);
-
         public static void Frame(float deltaTime)
         {
             Time.deltaTime = deltaTime;

@@ -128,12 +128,11 @@ namespace UnityEngine
     {
         static readonly HashSet<Tuple<Collider, Collider>> touching = new HashSet<Tuple<Collider, Collider>>();
 
-        static partial void Reset3D();
-        static partial void Reset3D() { touching.Clear(); Array.Clear(Physics.ignored, 0, Physics.ignored.Length); }
+        static void Reset3D() { touching.Clear(); Array.Clear(Physics.ignored, 0, Physics.ignored.Length); }
 
         // Moves the rigidbodies, plays the animations, then sends OnCollisionEnter to both sides of
         // each body's new contacts (colliders of one hierarchy and ignored layer pairs never touch).
-        static partial void StepPhysics3D(float deltaTime)
+        static void StepPhysics3D(float deltaTime)
         {
             foreach (Rigidbody b in LiveObjects(typeof(Rigidbody)))
             {

@@ -85,8 +85,9 @@ namespace UnityEngine
 
         static void Touch(Tuple<Collider2D, Collider2D> p, string message)
         {
-            if (p.Item1 && p.Item2) Broadcast(p.Item1.gameObject, message, p.Item2);
-            if (p.Item1 && p.Item2) Broadcast(p.Item2.gameObject, message, p.Item1);
+            if (!p.Item1 || !p.Item2) return;
+            Broadcast(p.Item1.gameObject, message, p.Item2);
+            Broadcast(p.Item2.gameObject, message, p.Item1);
         }
     }
 }
