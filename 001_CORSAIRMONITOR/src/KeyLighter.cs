@@ -113,10 +113,10 @@ namespace CORSAIR_MONITOR
             // This uses the same green-to-yellow-to-red ramp as the graphics bar, spread over 40
             // to 90 instead of 50 to 90. Exactly 40 or below is pure green, and exactly 90 or
             // above is pure red.
-            if (Core.cpuTemp > 40 && Core.cpuTemp < 90)
+            if (Core.cpuTemp > Core.cpuTempLower && Core.cpuTemp < Core.cpuTempUpper)
             {
 
-                float w = (Core.cpuTemp - 40) / 50;
+                float w = (Core.cpuTemp - Core.cpuTempLower) / (Core.cpuTempUpper - Core.cpuTempLower);
                 float r = 0;
                 float g = 0;
 
@@ -136,7 +136,7 @@ namespace CORSAIR_MONITOR
                 backColour = Color.FromArgb((int)r, (int)g, 0);
 
             }
-            else if (Core.cpuTemp <= 40)
+            else if (Core.cpuTemp <= Core.cpuTempLower)
             {
                 backColour = Color.FromArgb(0, 255, 0);
             }
@@ -214,13 +214,13 @@ namespace CORSAIR_MONITOR
 
             Color backColour;
 
-            if (temp > 50 && temp < 90)
+            if (temp > Core.gpuTempLower && temp < Core.gpuTempUpper)
             {
 
                 // This maps 50..90 onto w 0..1. At 60, w is 0.25, so r = 127 and g = 255. At 70, w
                 // is 0.5 and takes the else branch, giving r = 255 and g = 255 (yellow). At 80, w
                 // is 0.75, so g = (2 - 1.5) * 255 truncates to 127 and r = 255.
-                float w = (temp - 50) / 40;
+                float w = (temp - Core.gpuTempLower) / (Core.gpuTempUpper - Core.gpuTempLower);
                 float r = 0;
                 float g = 0;
 
@@ -238,7 +238,7 @@ namespace CORSAIR_MONITOR
                 backColour = Color.FromArgb((int)r, (int)g, 0);
 
             }
-            else if (temp <= 50)
+            else if (temp <= Core.gpuTempLower)
             {
                 backColour = Color.FromArgb(0, 255, 0);
             }
