@@ -140,11 +140,11 @@ namespace CORSAIR_MONITOR
             { 
                 float thisTotal = 0;
                 float count = 0;
-                foreach (var temp in usages)
+                foreach (var usage in usages)
                 {
-                    if(temp.HasValue)
+                    if(usage.HasValue)
                     {
-                        thisTotal = thisTotal + temp.Value;
+                        thisTotal = thisTotal + usage.Value;
                         count += 1;
                     }
                 }

@@ -100,7 +100,7 @@ namespace CORSAIR_MONITOR
         {
             string input = "";
 
-            bool leftOptionWindow = true;
+            bool inOptionWindow = true;
             bool isInputValid = true;
 
             do
@@ -129,14 +129,14 @@ namespace CORSAIR_MONITOR
                     if(isInputValid)
                     {
                         Core.gpuToUse = selection;
-                        leftOptionWindow = false;
+                        inOptionWindow = false;
                     }
                 }
                 else
                 {
-                    leftOptionWindow = false;
+                    inOptionWindow = false;
                 }
-            } while (leftOptionWindow);
+            } while (inOptionWindow);
         }
     }
 }
