@@ -21,7 +21,7 @@ public class Carnivore : Entity
 
         targetTile = null;
 
-        curState = 1;
+        curState = (int)States.Seek;
 
         hasBreeded = false;
 
@@ -41,11 +41,11 @@ public class Carnivore : Entity
         }
         if (currentTile && currentTile.carnivoreCount > 1 && currentTile.carnivoreCount < 4 && !hasBreeded)
         {
-            curState = 2;
+            curState = (int)States.Breed;
         }
         else
         {
-            curState = 1;
+            curState = (int)States.Seek;
         }
         if (currentTile && currentTile.herbivoreCount == 0)
         {

@@ -59,7 +59,7 @@ public class DebugSelection : MonoBehaviour
                 }
                 tex.text += "\nDeath Time: " + (15 - curEntity.deathTime) + "\nHas Breeded: " + curEntity.hasBreeded;
 
-                if (curEntity.getState() == 1)
+                if (curEntity.getState() == (int)States.Seek)
                 {
                     tex.text += "\nCurrent State: Seeking";
                 }

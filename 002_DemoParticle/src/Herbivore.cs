@@ -21,7 +21,7 @@ public class Herbivore : Entity
 
 		targetTile = null;
 
-		curState = 1;
+		curState = (int)States.Seek;
 
 		hasBreeded = false;
 
