@@ -122,19 +122,17 @@ public class Rifle1 : Photon.MonoBehaviour
                 randomShootZ = UnityEngine.Random.Range(-spreadIncrease, spreadIncrease);
                 Camera rayHolder = Camera.main;
                 RaycastHit hit;
-                Vector3 bulletSpawnFinder = new Vector3(bulletSpawn.transform.position.x, bulletSpawn.transform.position.y, bulletSpawn.transform.position.z);
                 Vector3 bulletDir = rayHolder.transform.forward;
                 // Same offset scheme as squareShooter. Spread is added straight to the direction
                 // components.
                 Vector3 bulletToShoot = new Vector3(bulletDir.x - 0.015f + randomShootX, bulletDir.y + 0.03f + randomShootY, bulletDir.z - 0.03f + randomShootZ);
-                Ray bulletVisualizationRay = new Ray(bulletSpawnFinder, bulletToShoot);
+                Ray bulletVisualizationRay = new Ray(bulletSpawn.transform.position, bulletToShoot);
                 coolRemain = bulletCool;
                 // Sent to All, including this client, so muzzle effects and sound play everywhere.
                 pv.RPC("shoot", PhotonTargets.All);
                 if (Physics.Raycast(bulletVisualizationRay, out hit, 999f))
                 {
-                    Vector3 hitTest = hit.point;
-                    GameObject hitTestSpot = Instantiate(squareProj, hitTest, Quaternion.identity) as GameObject;
+                    Instantiate(squareProj, hit.point, Quaternion.identity);
                     // Only colliders tagged "Damagable" cause damage. It goes to the PhotonView on
                     // the hit object's root.
                     if (hit.collider.gameObject.tag == "Damagable")
@@ -183,8 +181,8 @@ public class Rifle1 : Photon.MonoBehaviour
         // Runs on every client for its copy of this weapon.
         animation["Slide"].speed = 1.5f;
         animation.Play("Slide");
-        GameObject bulletCaseSpawn = Instantiate(bulCase, caseSpawn.transform.position, caseSpawn.transform.rotation) as GameObject;
-        GameObject fireSpawn = Instantiate(firePart, firePartSpawn.transform.position, firePartSpawn.transform.rotation) as GameObject;
+        Instantiate(bulCase, caseSpawn.transform.position, caseSpawn.transform.rotation);
+        Instantiate(firePart, firePartSpawn.transform.position, firePartSpawn.transform.rotation);
         audio.clip = shootSound;
         audio.Play();
     }

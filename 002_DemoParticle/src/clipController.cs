@@ -26,6 +26,6 @@ public class clipController : MonoBehaviour {
 		
 		void clipSpawn()
 		{
-				Instantiate (dynamicClip, new Vector3(this.gameObject.transform.position.x, this.gameObject.transform.position.y, this.gameObject.transform.position.z), Quaternion.identity);
+				Instantiate (dynamicClip, this.gameObject.transform.position, Quaternion.identity);
 		}
 }

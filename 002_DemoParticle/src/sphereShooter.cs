@@ -19,8 +19,7 @@ public class sphereShooter : MonoBehaviour
     {
         // Moves onto the hand and shares its parent, so the shooter follows whatever carries the
         // hand.
-        Vector3 positionFinder = new Vector3(hand.transform.position.x, hand.transform.position.y, hand.transform.position.z);
-        transform.position = positionFinder;
+        transform.position = hand.transform.position;
         transform.parent = hand.transform.parent;
     }
 

@@ -15,8 +15,7 @@ public class squareShooter : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        Vector3 positionFinder = new Vector3(hand.transform.position.x, hand.transform.position.y, hand.transform.position.z);
-        transform.position = positionFinder;
+        transform.position = hand.transform.position;
         transform.parent = hand.transform.parent;
     }
 
@@ -39,21 +38,19 @@ public class squareShooter : MonoBehaviour
             Debug.Log(spreadIncrease);
             Camera rayHolder = Camera.main;
             RaycastHit hit;
-            Vector3 bulletSpawnFinder = new Vector3(bulletSpawn.transform.position.x, bulletSpawn.transform.position.y, bulletSpawn.transform.position.z); 
             Vector3 bulletDir = rayHolder.transform.forward;
             // The spread is added to direction vector parts, not angles. At 0.04, each axis shifts
             // by up to 0.04.
             Vector3 bulletToShoot = new Vector3(bulletDir.x - 0.015f + randomShootX, bulletDir.y + 0.03f + randomShootY, bulletDir.z - 0.03f + randomShootZ);
-            Ray bulletVisualizationRay = new Ray(bulletSpawnFinder, bulletToShoot);
+            Ray bulletVisualizationRay = new Ray(bulletSpawn.transform.position, bulletToShoot);
             // Only hits within 100 units are marked.
             if (Physics.Raycast(bulletVisualizationRay, out hit, 100))
             {
                 GameObject hitSpot = hit.collider.gameObject;             
 
 
-                Vector3 hitTest = hit.point;
                 Debug.Log(hitSpot.name);
-                GameObject hitTestSpot = Instantiate(squareProj, hitTest, Quaternion.identity) as GameObject;
+                Instantiate(squareProj, hit.point, Quaternion.identity);
             }
 
             // Adds 0.002 per shot while spread is 0.04 or less, so the cap is about 0.042.
