@@ -299,7 +299,7 @@ public class ShooterTests : IDisposable
         Assert.InRange(Offset() - offset, 4950, 5050);
     }
 
-    // The rules the jobs rest on.
+    // The rules of firing, reloading, respawning, the animation states and damage.
 
     [Theory]
     [InlineData("empty clip", 0)]
